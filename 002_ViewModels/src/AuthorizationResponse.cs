@@ -1,0 +1,1 @@
+using System;using System.Collections.Generic;using System.Text;namespace BPAppMobileApp.Authorization{public class AuthorizationResponse{public string resource { get; set; }public string token_type { get; set; }public string access_token { get; set; }public int expires_in { get; set; }}}

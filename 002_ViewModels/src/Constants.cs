@@ -1,0 +1,2 @@
+using System;using System.Collections.Generic;using System.Text;using Xamarin.Forms;namespace BPAppMobileApp.Common{public static class Constants{public static string GetAccesToken() { return ((App)Xamarin.Forms.Application.Current).accesToken; }public static string BaseURI = "https://contracts-service.example/api/";public static string AuthURI = "https://contracts-service.example/connect/token";
+}}

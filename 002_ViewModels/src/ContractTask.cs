@@ -1,0 +1,1 @@
+using System;using System.Collections.Generic;using System.Text;namespace BPAppMobileApp.Models{public class ContractTask{public Employee Employee { get; set; }public EmployeeTask Task { get; set; }}}

@@ -1,0 +1,1 @@
+using System;using System.Collections.Generic;using System.Text;namespace BPAppMobileApp.Models{public class Item{public string Id { get; set; }public string Text { get; set; }public string Description { get; set; }}}

@@ -1,0 +1,1 @@
+using BPAppMobileApp.Views;using System;using System.Collections.Generic;using System.Text;using Xamarin.Forms;namespace BPAppMobileApp.Services{public class Navigation : NavigationPage{public NavigationPage navigation;public Navigation(MainPage page){navigation = new NavigationPage(page);}}}

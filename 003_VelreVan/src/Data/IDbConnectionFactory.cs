@@ -1,0 +1,9 @@
+using System.Data;
+
+namespace VelreVan.Data
+{
+    public interface IDbConnectionFactory
+    {
+        IDbConnection GetConnection();
+    }
+}

@@ -1,0 +1,7 @@
+namespace VelreVan.Helpers
+{
+    public static class OpenIddictServerDefaults
+    {
+        public const string AuthenticationScheme = "ASOS";
+    }
+}

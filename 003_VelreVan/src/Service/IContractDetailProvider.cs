@@ -1,0 +1,9 @@
+using VelreVan.Models.Contract;
+
+namespace VelreVan.Service
+{
+    public interface IContractDetailProvider
+    {
+        ContractDetail GetContractDetail(int contractID);
+    }
+}
