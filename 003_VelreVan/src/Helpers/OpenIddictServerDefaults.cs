@@ -2,6 +2,6 @@ namespace VelreVan.Helpers
 {
     public static class OpenIddictServerDefaults
     {
-        public const string AuthenticationScheme = "ASOS";
+        public const string AuthenticationScheme = OpenIddict.Server.AspNetCore.OpenIddictServerAspNetCoreDefaults.AuthenticationScheme;
     }
 }

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Net.Http.Json;
+using System.Text.Json;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using VelreVan.Models.Contract;
+using VelreVan.Models.Employee;
+
+namespace VelreVanTest
+{
+    /// <summary>
+    /// Starts the service through its own Program on a new SQLite file in the temp folder.
+    /// </summary>
+    public class ServiceFactory : WebApplicationFactory<VelreVan.Program>
+    {
+        public const string Password = "Heslo123!";
+        private readonly string _databasePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
+
+        protected override void ConfigureWebHost(IWebHostBuilder builder)
+        {
+            builder.UseSetting("ConnectionStrings:DefaultConnection", "Data Source=" + _databasePath);
+        }
+
+        public HttpResponseMessage Register(string email, string password = Password)
+        {
+            return CreateClient().PostAsJsonAsync("api/Account/Register",
+                new { Email = email, Password = password, FirstName = "Jan", LastName = "Novák" }).Result;
+        }
+
+        public HttpResponseMessage RequestToken(string email, string password)
+        {
+            return CreateClient().PostAsync("connect/token", new FormUrlEncodedContent(new Dictionary<string, string>
+            {
+                ["grant_type"] = "password", ["username"] = email, ["password"] = password
+            })).Result;
+        }
+
+        /// <summary>Registers a new employee and returns a client that carries the employee's bearer token.</summary>
+        public HttpClient SignedIn(string email)
+        {
+            Register(email);
+            var token = RequestToken(email, Password).Content.ReadFromJsonAsync<JsonElement>().Result;
+            var client = CreateClient();
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token.GetProperty("access_token").GetString());
+            return client;
+        }
+
+        public static T Get<T>(HttpClient client, string uri)
+        {
+            return client.GetFromJsonAsync<T>(uri).Result;
+        }
+
+        public static int InsertContract(HttpClient client, string name)
+        {
+            client.PostAsJsonAsync("api/Contract", new Contract { Name = name, Price = 1000, DeadlineDate = DateTime.Today, EstimatedTime = 100 }).Result.EnsureSuccessStatusCode();
+            return Get<List<Contract>>(client, "api/Contract").Single(x => x.Name == name).ContractID;
+        }
+
+        public static Employee EmployeeByEmail(HttpClient client, string email)
+        {
+            return Get<Employee>(client, "api/Employee/email=" + email);
+        }
+    }
+}
