@@ -19,11 +19,11 @@ namespace VelreVanTest
     public class ServiceFactory : WebApplicationFactory<VelreVan.Program>
     {
         public const string Password = "Heslo123!";
-        private readonly string _databasePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
+        public readonly string DatabasePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
 
         protected override void ConfigureWebHost(IWebHostBuilder builder)
         {
-            builder.UseSetting("ConnectionStrings:DefaultConnection", "Data Source=" + _databasePath);
+            builder.UseSetting("ConnectionStrings:DefaultConnection", "Data Source=" + DatabasePath);
         }
 
         public HttpResponseMessage Register(string email, string password = Password)

@@ -1,0 +1,15 @@
+using System;
+
+namespace BPApp.Models.EF
+{
+    public class Contract
+    {
+        public int ContractID { get; set; }
+        public string Name { get; set; }
+        public int Price { get; set; }
+        public DateTime DeadlineDate { get; set; }
+        public string Subject { get; set; }
+        public int EstimatedTime { get; set; }
+        public int SpendTime { get; set; }
+    }
+}
