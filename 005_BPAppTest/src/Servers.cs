@@ -22,11 +22,7 @@ namespace BPAppTest
 
         public Servers()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-
+            var port = FreePort();
             Service.UseKestrel(port);
             Service.StartServer();
             ServiceURI = $"http://127.0.0.1:{port}/";
@@ -43,6 +39,15 @@ namespace BPAppTest
             var browser = Web.CreateClient();
             Post(browser, "/Account/Register", ("Email", email), ("Password", ServiceFactory.Password), ("FirstName", "Eva"), ("LastName", "Malá"));
             return browser;
+        }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         public static HttpResponseMessage Post(HttpClient client, string uri, params (string Name, string Value)[] fields)

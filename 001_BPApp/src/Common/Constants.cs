@@ -8,6 +8,8 @@ namespace BPApp.Common
     {
         public static int DefaultProfessionID = 3;
 
+        public const string ExternalLoginProvider = "SignIn";
+
         public static Employee GetEmployeeForInsert(ExternalLoginViewModel model)
         {
             Employee employee = new Employee();

@@ -1,3 +1,4 @@
+using System.Security.Claims;
 using System.Threading.Tasks;
 using BPApp.Common;
 using BPApp.Models;
@@ -62,6 +63,58 @@ namespace BPApp.Controllers
                 }
             }
             return View(model);
+        }
+
+        [HttpPost]
+        public IActionResult ExternalLogin()
+        {
+            var properties = _signInManager.ConfigureExternalAuthenticationProperties(Constants.ExternalLoginProvider, Url.Action("ExternalLoginCallback"));
+            return Challenge(properties, Constants.ExternalLoginProvider);
+        }
+
+        public async Task<IActionResult> ExternalLoginCallback()
+        {
+            var info = await _signInManager.GetExternalLoginInfoAsync();
+            if (info == null)
+            {
+                return RedirectToAction("Login");
+            }
+            var email = info.Principal.FindFirstValue(ClaimTypes.Email);
+            var result = await _signInManager.ExternalLoginSignInAsync(info.LoginProvider, info.ProviderKey, false);
+            if (result.Succeeded)
+            {
+                return RedirectToDashboard(email);
+            }
+            return View("ExternalLogin", new ExternalLoginViewModel { Email = email });
+        }
+
+        [HttpPost]
+        public async Task<IActionResult> ExternalLoginConfirmation(ExternalLoginViewModel model)
+        {
+            var info = await _signInManager.GetExternalLoginInfoAsync();
+            if (info == null)
+            {
+                return RedirectToAction("Login");
+            }
+            if (ModelState.IsValid)
+            {
+                var employee = Constants.GetEmployeeForInsert(model);
+                var result = await _userManager.CreateAsync(employee);
+                if (result.Succeeded)
+                {
+                    result = await _userManager.AddLoginAsync(employee, info);
+                }
+                if (result.Succeeded)
+                {
+                    await _signInManager.SignInAsync(employee, false);
+                    return RedirectToDashboard(model.Email);
+                }
+                foreach (var error in result.Errors)
+                {
+                    ModelState.AddModelError("", error.Description);
+                }
+            }
+            return View("ExternalLogin", model);
         }
 
         public async Task<IActionResult> Logout()
