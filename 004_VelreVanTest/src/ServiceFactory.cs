@@ -65,5 +65,23 @@ namespace VelreVanTest
         {
             return Get<Employee>(client, "api/Employee/email=" + email);
         }
+
+        public static string NewEmail() => Guid.NewGuid().ToString("N") + "@firma.cz";
+
+        /// <summary>Sets the employee's wage and assigns the employee a task on the contract.</summary>
+        public static EmployeeTask Assign(HttpClient client, int contractID, Employee employee, int wage)
+        {
+            employee.Wage = wage;
+            client.PutAsJsonAsync("api/Employee", employee).Result.EnsureSuccessStatusCode();
+            client.PutAsJsonAsync("api/EmployeeTask", new EmployeeTask { ContractID = contractID, EmployeeID = employee.Id, EstimatedTime = 40 }).Result.EnsureSuccessStatusCode();
+            return new EmployeeTask { ContractID = contractID, EmployeeID = employee.Id };
+        }
+
+        public static void AddTime(HttpClient client, EmployeeTask task, int spendTime, int percentState)
+        {
+            task.SpendTime = spendTime;
+            task.PercentState = percentState;
+            client.PostAsJsonAsync("api/EmployeeTask", task).Result.EnsureSuccessStatusCode();
+        }
     }
 }

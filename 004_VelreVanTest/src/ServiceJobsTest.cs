@@ -21,23 +21,6 @@ namespace VelreVanTest
             _service = service;
         }
 
-        private static string NewEmail() => Guid.NewGuid().ToString("N") + "@firma.cz";
-
-        private static EmployeeTask Assign(HttpClient client, int contractID, Employee employee, int wage)
-        {
-            employee.Wage = wage;
-            client.PutAsJsonAsync("api/Employee", employee).Result.EnsureSuccessStatusCode();
-            client.PutAsJsonAsync("api/EmployeeTask", new EmployeeTask { ContractID = contractID, EmployeeID = employee.Id, EstimatedTime = 40 }).Result.EnsureSuccessStatusCode();
-            return new EmployeeTask { ContractID = contractID, EmployeeID = employee.Id };
-        }
-
-        private static void AddTime(HttpClient client, EmployeeTask task, int spendTime, int percentState)
-        {
-            task.SpendTime = spendTime;
-            task.PercentState = percentState;
-            client.PostAsJsonAsync("api/EmployeeTask", task).Result.EnsureSuccessStatusCode();
-        }
-
         [Fact]
         public void Token_IsIssuedForThePassword_AndWrongPasswordOrNoTokenIsRefused()
         {

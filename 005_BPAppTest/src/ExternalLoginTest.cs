@@ -47,7 +47,7 @@ namespace BPAppTest
             signIn.StartServer();
             using var web = _servers.Web.WithWebHostBuilder(builder => builder.UseSetting("ExternalLogin:Authority", $"http://127.0.0.1:{port}/"));
             var browser = web.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
-            var email = Guid.NewGuid().ToString("N") + "@posta.cz";
+            var email = NewEmail();
 
             Assert.Contains($"value=\"{email}\"", Html(SignInExternally(browser, email)));
             Assert.Contains("The FirstName field is required.", Html(Post(browser, "/Account/ExternalLoginConfirmation", ("Email", email), ("FirstName", ""), ("LastName", ""))));

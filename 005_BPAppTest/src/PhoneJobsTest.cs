@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http.Json;
 using BPAppMobileApp;
 using BPAppMobileApp.Common;
 using BPAppMobileApp.Views;
-using VelreVan.Models.Employee;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
@@ -17,7 +15,7 @@ namespace BPAppTest
     {
         private readonly Servers _servers;
         private readonly List<string> _alerts = new List<string>();
-        private readonly string _email = Guid.NewGuid().ToString("N") + "@firma.cz";
+        private readonly string _email = NewEmail();
 
         static PhoneJobsTest()
         {
@@ -72,11 +70,7 @@ namespace BPAppTest
         {
             var name = "Detail " + Guid.NewGuid();
             var id = InsertContract(_servers.Api, name);
-            var employee = EmployeeByEmail(_servers.Api, _email);
-            employee.Wage = 150;
-            _servers.Api.PutAsJsonAsync("api/Employee", employee).Result.EnsureSuccessStatusCode();
-            _servers.Api.PutAsJsonAsync("api/EmployeeTask", new EmployeeTask { ContractID = id, EmployeeID = employee.Id }).Result.EnsureSuccessStatusCode();
-            _servers.Api.PostAsJsonAsync("api/EmployeeTask", new EmployeeTask { ContractID = id, EmployeeID = employee.Id, SpendTime = 4, PercentState = 30 }).Result.EnsureSuccessStatusCode();
+            AddTime(_servers.Api, Assign(_servers.Api, id, EmployeeByEmail(_servers.Api, _email), 150), 4, 30);
             var app = LoggedIn(Password);
             var list = ContractList(app);
 

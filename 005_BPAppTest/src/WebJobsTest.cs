@@ -20,8 +20,6 @@ namespace BPAppTest
             _servers = servers;
         }
 
-        private static string NewEmail() => Guid.NewGuid().ToString("N") + "@firma.cz";
-
         private static string Path(HttpResponseMessage response) => response.RequestMessage.RequestUri.AbsolutePath;
 
         private (HttpClient Browser, Employee Employee) SignedIn()
@@ -34,7 +32,7 @@ namespace BPAppTest
         private int AssignedContract(Employee employee)
         {
             var id = InsertContract(_servers.Api, "Zakázka " + Guid.NewGuid());
-            _servers.Api.PutAsJsonAsync("api/EmployeeTask", new EmployeeTask { ContractID = id, EmployeeID = employee.Id, EstimatedTime = 20 }).Result.EnsureSuccessStatusCode();
+            Assign(_servers.Api, id, employee, 0);
             return id;
         }
 
@@ -100,10 +98,7 @@ namespace BPAppTest
             Assert.Contains("Contract.Name", Html(browser.GetAsync("/Admin/Contract/NewContract").Result));
             Post(browser, "/Admin/Contract/AddNewContract", ("Contract.Name", name), ("Contract.Price", "9000"), ("Contract.DeadlineDate", "2027-04-30"), ("Contract.EstimatedTime", "90"));
             var id = Get<List<Contract>>(_servers.Api, "api/Contract").Single(x => x.Name == name).ContractID;
-            employee.Wage = 200;
-            _servers.Api.PutAsJsonAsync("api/Employee", employee).Result.EnsureSuccessStatusCode();
-            _servers.Api.PutAsJsonAsync("api/EmployeeTask", new EmployeeTask { ContractID = id, EmployeeID = employee.Id }).Result.EnsureSuccessStatusCode();
-            _servers.Api.PostAsJsonAsync("api/EmployeeTask", new EmployeeTask { ContractID = id, EmployeeID = employee.Id, SpendTime = 3, PercentState = 25 }).Result.EnsureSuccessStatusCode();
+            AddTime(_servers.Api, Assign(_servers.Api, id, employee, 200), 3, 25);
 
             var detail = Html(browser.GetAsync("/Admin/Contract?contractID=" + id).Result);
             Assert.Contains("Eva Malá", detail);

@@ -10,12 +10,11 @@ namespace BPAppMobileApp.Views
         {
             BindingContext = viewModel;
             Title = viewModel.Title;
-            var list = new ListView { ItemTemplate = new DataTemplate(typeof(TextCell)), IsPullToRefreshEnabled = true, RefreshCommand = viewModel.LoadItemsCommand };
+            var list = new ListView { ItemTemplate = new DataTemplate(typeof(TextCell)) };
             list.ItemTemplate.SetBinding(TextCell.TextProperty, nameof(Contract.Name));
             list.ItemTemplate.SetBinding(TextCell.DetailProperty, nameof(Contract.Subject));
             list.SetBinding(ListView.ItemsSourceProperty, nameof(ItemsViewModel.Items));
             list.SetBinding(ListView.SelectedItemProperty, nameof(ItemsViewModel.SelectedItem));
-            list.SetBinding(ListView.IsRefreshingProperty, nameof(ItemsViewModel.IsBusy));
             ToolbarItems.Add(new ToolbarItem { Text = "Odhlásit", Command = viewModel.LogoutCommand });
             Content = list;
         }
