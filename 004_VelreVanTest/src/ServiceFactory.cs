@@ -8,6 +8,8 @@ using System.Net.Http.Json;
 using System.Text.Json;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 using VelreVan.Models.Contract;
 using VelreVan.Models.Employee;
 
@@ -44,7 +46,22 @@ namespace VelreVanTest
         public HttpClient SignedIn(string email)
         {
             Register(email);
-            var token = RequestToken(email, Password).Content.ReadFromJsonAsync<JsonElement>().Result;
+            return Bearer(RequestToken(email, Password));
+        }
+
+        /// <summary>A client with the web app's client-credentials token, which may do the admin's work.</summary>
+        public HttpClient WebApp()
+        {
+            var settings = Services.GetRequiredService<IConfiguration>();
+            return Bearer(CreateClient().PostAsync("connect/token", new FormUrlEncodedContent(new Dictionary<string, string>
+            {
+                ["grant_type"] = "client_credentials", ["client_id"] = settings["WebApp:ClientId"], ["client_secret"] = settings["WebApp:ClientSecret"]
+            })).Result);
+        }
+
+        private HttpClient Bearer(HttpResponseMessage tokenResponse)
+        {
+            var token = tokenResponse.Content.ReadFromJsonAsync<JsonElement>().Result;
             var client = CreateClient();
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token.GetProperty("access_token").GetString());
             return client;

@@ -46,9 +46,9 @@ namespace VelreVanTest
         }
 
         [Fact]
-        public void Contracts_AreInsertedListedReadAndUpdated()
+        public void Contracts_AreInsertedListedReadAndUpdated_ByTheAdminOnly()
         {
-            var client = _service.SignedIn(NewEmail());
+            var client = _service.WebApp();
             var id = InsertContract(client, "Intranet " + Guid.NewGuid());
 
             var contract = Get<Contract>(client, "api/Contract/" + id);
@@ -59,12 +59,13 @@ namespace VelreVanTest
             var updated = Get<List<Contract>>(client, "api/Contract").Single(x => x.ContractID == id);
             Assert.Equal("Intranet 2", updated.Name);
             Assert.Equal(2500, updated.Price);
+            Assert.Equal(HttpStatusCode.Forbidden, _service.SignedIn(NewEmail()).PutAsJsonAsync("api/Contract", contract).Result.StatusCode);
         }
 
         [Fact]
         public void ContractDetail_SumsTimeAndCostsOfItsTasks_AndContractWithoutTasksHasZeroes()
         {
-            var client = _service.SignedIn(NewEmail());
+            var client = _service.WebApp();
             var id = InsertContract(client, "E-shop " + Guid.NewGuid());
             var first = Assign(client, id, EmployeeByEmail(client, RegisteredEmail()), 200);
             var second = Assign(client, id, EmployeeByEmail(client, RegisteredEmail()), 300);
@@ -85,7 +86,7 @@ namespace VelreVanTest
         [Fact]
         public void ContractTask_ListsTheExecutorsOfOneContractOnly()
         {
-            var client = _service.SignedIn(NewEmail());
+            var client = _service.WebApp();
             var id = InsertContract(client, "Portal " + Guid.NewGuid());
             var employee = EmployeeByEmail(client, RegisteredEmail());
             Assign(client, id, employee, 100);
@@ -97,13 +98,19 @@ namespace VelreVanTest
         }
 
         [Fact]
-        public void Employees_AreListedReadUpdatedAndDeleted()
+        public void Employees_AreListedReadUpdatedAndDeleted_ByAnAdminOnly()
         {
-            var client = _service.SignedIn(NewEmail());
-            var employee = EmployeeByEmail(client, RegisteredEmail());
+            var ordinary = _service.SignedIn(NewEmail());
+            var employee = EmployeeByEmail(ordinary, RegisteredEmail());
+            employee.IsAdmin = true;
+            Assert.Equal(HttpStatusCode.Forbidden, ordinary.PutAsJsonAsync("api/Employee", employee).Result.StatusCode);
+            Assert.Equal(HttpStatusCode.Forbidden, ordinary.DeleteAsync("api/Employee/" + employee.Id).Result.StatusCode);
+            Assert.False(EmployeeByEmail(ordinary, employee.Email).IsAdmin);
+
+            _service.WebApp().PutAsJsonAsync("api/Employee", employee).Result.EnsureSuccessStatusCode();
+            var client = _service.SignedIn(employee.Email);
             employee.ProfessionID = 1;
             employee.Wage = 350;
-            employee.IsAdmin = true;
             client.PutAsJsonAsync("api/Employee", employee).Result.EnsureSuccessStatusCode();
 
             var read = Get<Employee>(client, "api/Employee/" + employee.Id);
@@ -128,7 +135,7 @@ namespace VelreVanTest
         [Fact]
         public void EmployeeTask_IsAssignedGetsTimeWithHistoryNewestFirst_AndItsTimeIsDeleted()
         {
-            var client = _service.SignedIn(NewEmail());
+            var client = _service.WebApp();
             var id = InsertContract(client, "CRM " + Guid.NewGuid());
             var employee = EmployeeByEmail(client, RegisteredEmail());
             var task = Assign(client, id, employee, 100);
@@ -140,6 +147,14 @@ namespace VelreVanTest
             Assert.Equal(35, assigned.PercentState);
             var history = Get<List<TaskSpendTimeHistory>>(client, $"api/EmployeeTask/contractID={id}&employeeID={employee.Id}");
             Assert.Equal(new[] { 35, 10 }, history.Select(x => x.PercentState));
+
+            var otherEmail = NewEmail();
+            var other = _service.SignedIn(otherEmail);
+            Assign(client, id, EmployeeByEmail(client, otherEmail), 100);
+            AddTime(other, new EmployeeTask { ContractID = id, EmployeeID = employee.Id }, 9, 90);
+            Assert.Equal(new[] { 35, 10 }, Get<List<TaskSpendTimeHistory>>(client, $"api/EmployeeTask/contractID={id}&employeeID={employee.Id}").Select(x => x.PercentState));
+            Assert.Equal(9, Get<List<EmployeeTask>>(other, "api/EmployeeTask/" + employee.Id).Single().SpendTime);
+            Assert.Equal(HttpStatusCode.Forbidden, other.DeleteAsync("api/EmployeeTask/" + assigned.EmployeeTaskID).Result.StatusCode);
 
             client.DeleteAsync("api/EmployeeTask/" + assigned.EmployeeTaskID).Result.EnsureSuccessStatusCode();
             Assert.Empty(Get<List<TaskSpendTimeHistory>>(client, $"api/EmployeeTask/contractID={id}&employeeID={employee.Id}"));

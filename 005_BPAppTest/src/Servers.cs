@@ -26,7 +26,7 @@ namespace BPAppTest
             Service.UseKestrel(port);
             Service.StartServer();
             ServiceURI = $"http://127.0.0.1:{port}/";
-            Api = Service.SignedIn(ServiceFactory.NewEmail());
+            Api = Service.WebApp();
             Web = new WebApplicationFactory<BPApp.Program>().WithWebHostBuilder(builder => builder
                 .UseSetting("ConnectionStrings:DefaultConnection", "Data Source=" + Service.DatabasePath)
                 .UseSetting("WebService:baseURI", ServiceURI + "api/")

@@ -33,10 +33,15 @@ namespace VelreVan.Controllers
                     return Forbid(OpenIddictServerDefaults.AuthenticationScheme);
                 }
                 identity.SetClaim(Claims.Subject, user.Id).SetClaim(Claims.Name, user.UserName);
+                if (user.IsAdmin)
+                {
+                    identity.AddClaim(Claims.Role, "Admin");
+                }
             }
             else
             {
-                identity.SetClaim(Claims.Subject, request.ClientId);
+                // The web app signs its employees in itself and lets only admins do the admin's work.
+                identity.SetClaim(Claims.Subject, request.ClientId).AddClaim(Claims.Role, "Admin");
             }
 
             identity.SetDestinations(claim => new[] { Destinations.AccessToken });

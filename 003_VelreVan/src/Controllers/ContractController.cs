@@ -33,12 +33,14 @@ namespace VelreVan.Controllers
         }
 
         
+        [Authorize(Roles = "Admin")]
         [HttpPost]
         public void Post([FromBody]Contract contract)
         {
             _contractRepository.InsertContract(contract);
         }
         
+        [Authorize(Roles = "Admin")]
         [HttpPut]
         public void Put([FromBody]Contract contract)
         {

@@ -21,12 +21,14 @@ namespace VelreVan.Controllers
             _employeeRepository = employeeRepository;
         }
 
+        [Authorize(Roles = "Admin")]
         [HttpPut]
         public void Put([FromBody]Employee employee)
         {
             _employeeRepository.UpdateEmployee(employee);
         }
         
+        [Authorize(Roles = "Admin")]
         [HttpDelete("{id}")]
         public void Delete(string id)
         {
