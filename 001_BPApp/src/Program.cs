@@ -49,6 +49,9 @@ namespace BPApp
                 };
             });
 
+            builder.Services.AddAuthorization(options => options.AddPolicy("Admin", policy => policy.RequireAssertion(async context =>
+                (await ((HttpContext)context.Resource).RequestServices.GetRequiredService<UserManager<Employee>>().GetUserAsync(context.User))?.IsAdmin == true)));
+
             builder.Services.AddSingleton<IServiceDataProvider, ServiceDataProvider>();
             builder.Services.AddScoped<IAdminService, AdminService>();
             builder.Services.AddScoped<IEmployeeService, EmployeeService>();

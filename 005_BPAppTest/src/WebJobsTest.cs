@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Net.Http.Json;
+using System.Text.RegularExpressions;
 using VelreVan.Models.Contract;
 using VelreVan.Models.Employee;
 using Xunit;
@@ -27,6 +29,22 @@ namespace BPAppTest
             var email = NewEmail();
             var browser = _servers.Browser(email);
             return (browser, EmployeeByEmail(_servers.Api, email));
+        }
+
+        private (HttpClient Browser, Employee Employee) AdminSignedIn()
+        {
+            var (browser, employee) = SignedIn();
+            employee.IsAdmin = true;
+            _servers.Api.PutAsJsonAsync("api/Employee", employee).Result.EnsureSuccessStatusCode();
+            return (browser, employee);
+        }
+
+        /// <summary>What the layout's call() does: a POST with the page's antiforgery token.</summary>
+        private static HttpResponseMessage Call(HttpClient browser, string page, string uri)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Post, uri);
+            request.Headers.Add("RequestVerificationToken", Regex.Match(Html(browser.GetAsync(page).Result), "RequestVerificationToken: '([^']+)'").Groups[1].Value);
+            return browser.SendAsync(request).Result;
         }
 
         private int AssignedContract(Employee employee)
@@ -57,10 +75,11 @@ namespace BPAppTest
         }
 
         [Fact]
-        public void AdminDashboard_ListsEmployeesAndContracts()
+        public void AdminDashboard_ListsEmployeesAndContracts_ToAnAdminOnly()
         {
-            var (browser, employee) = SignedIn();
+            var (browser, employee) = AdminSignedIn();
             var id = InsertContract(_servers.Api, "Sklad " + Guid.NewGuid());
+            Assert.Equal(HttpStatusCode.NotFound, SignedIn().Browser.GetAsync("/Admin/Admin/Index").Result.StatusCode);
 
             var html = Html(browser.GetAsync("/Admin/Admin/Index").Result);
             Assert.Contains(employee.Email, html);
@@ -70,7 +89,7 @@ namespace BPAppTest
         [Fact]
         public void AdminEmployees_AreEditedWithProfessionsDisabledEnabledAndDeleted()
         {
-            var (browser, employee) = SignedIn();
+            var (browser, employee) = AdminSignedIn();
             var form = Html(browser.GetAsync("/Admin/Admin/UpdateEmployee?employeeID=" + employee.Id).Result);
             Assert.Contains("<option value=\"1\">", form);
 
@@ -79,22 +98,25 @@ namespace BPAppTest
             var edited = EmployeeByEmail(_servers.Api, employee.Email);
             Assert.Equal(("Veliká", 320, 1, true, true), (edited.LastName, edited.Wage, edited.ProfessionID, edited.IsAdmin, edited.IsEnabled));
 
-            browser.GetAsync("/Admin/Admin/ChangeUserState?employeeID=" + employee.Id).Result.EnsureSuccessStatusCode();
+            Assert.Equal(HttpStatusCode.MethodNotAllowed, browser.GetAsync("/Admin/Admin/ChangeUserState?employeeID=" + employee.Id).Result.StatusCode);
+            Call(browser, "/Admin/Admin/Index", "/Admin/Admin/ChangeUserState?employeeID=" + employee.Id).EnsureSuccessStatusCode();
             Assert.False(EmployeeByEmail(_servers.Api, employee.Email).IsEnabled);
             Assert.Contains("Povolit", Html(browser.GetAsync("/Admin/Admin/Index").Result));
-            browser.GetAsync("/Admin/Admin/ChangeUserState?employeeID=" + employee.Id).Result.EnsureSuccessStatusCode();
+            Call(browser, "/Admin/Admin/Index", "/Admin/Admin/ChangeUserState?employeeID=" + employee.Id).EnsureSuccessStatusCode();
             Assert.True(EmployeeByEmail(_servers.Api, employee.Email).IsEnabled);
 
             var other = SignedIn().Employee;
-            browser.GetAsync("/Admin/Admin/DeleteEmployee?employeeID=" + other.Id).Result.EnsureSuccessStatusCode();
+            Call(browser, "/Admin/Admin/Index", "/Admin/Admin/DeleteEmployee?employeeID=" + other.Id).EnsureSuccessStatusCode();
             Assert.DoesNotContain(other.Email, Html(browser.GetAsync("/Admin/Admin/Index").Result));
         }
 
         [Fact]
-        public void AdminContracts_AreAddedShownWithExecutorsAndTotalsAndUpdated()
+        public void AdminContracts_AreAddedShownWithExecutorsAndTotalsAndUpdated_ByAnAdminOnly()
         {
-            var (browser, employee) = SignedIn();
+            var (browser, employee) = AdminSignedIn();
             var name = "Portál " + Guid.NewGuid();
+            Post(SignedIn().Browser, "/Admin/Contract/AddNewContract", ("Contract.Name", name), ("Contract.Price", "1"), ("Contract.DeadlineDate", "2027-04-30"), ("Contract.EstimatedTime", "1"));
+            Assert.DoesNotContain(Get<List<Contract>>(_servers.Api, "api/Contract"), x => x.Name == name);
             Assert.Contains("Contract.Name", Html(browser.GetAsync("/Admin/Contract/NewContract").Result));
             Post(browser, "/Admin/Contract/AddNewContract", ("Contract.Name", name), ("Contract.Price", "9000"), ("Contract.DeadlineDate", "2027-04-30"), ("Contract.EstimatedTime", "90"));
             var id = Get<List<Contract>>(_servers.Api, "api/Contract").Single(x => x.Name == name).ContractID;
@@ -111,7 +133,7 @@ namespace BPAppTest
         [Fact]
         public void AdminAssignsAContractTaskToAnEmployee()
         {
-            var (browser, employee) = SignedIn();
+            var (browser, employee) = AdminSignedIn();
             var id = InsertContract(_servers.Api, "Účetnictví " + Guid.NewGuid());
             Assert.Contains(employee.Email, Html(browser.GetAsync("/Admin/Contract/AddEmployeeTask?contractID=" + id).Result));
 
@@ -133,7 +155,7 @@ namespace BPAppTest
         }
 
         [Fact]
-        public void TaskDetail_AddsTimeShowsHistoryAndActualState_RefusesAnEmptyForm_AndDeletesTheTime()
+        public void TaskDetail_AddsTimeShowsHistoryAndActualState_RefusesAnEmptyForm_AndDeletesTheTime_OfTheSignedInEmployeeOnly()
         {
             var (browser, employee) = SignedIn();
             var id = AssignedContract(employee);
@@ -152,7 +174,14 @@ namespace BPAppTest
             Assert.Contains("Aktuální stav: 45 %", detail);
             Assert.True(detail.IndexOf("5 h") < detail.IndexOf("2 h"));
 
-            browser.GetAsync("/employee/Task?employeeTaskID=" + taskID).Result.EnsureSuccessStatusCode();
+            var other = SignedIn();
+            Assign(_servers.Api, id, other.Employee, 0);
+            Post(other.Browser, "/employee/Task", Time("8", "80"));
+            Assert.Contains("Aktuální stav: 80 %", Html(other.Browser.GetAsync(detailUri).Result));
+            Call(other.Browser, detailUri, "/employee/Task/DeleteTimeFromTask?employeeTaskID=" + taskID).EnsureSuccessStatusCode();
+            Assert.Contains("Aktuální stav: 45 %", Html(browser.GetAsync(detailUri).Result));
+
+            Call(browser, detailUri, "/employee/Task/DeleteTimeFromTask?employeeTaskID=" + taskID).EnsureSuccessStatusCode();
             Assert.Contains("Aktuální stav: 0 %", Html(browser.GetAsync(detailUri).Result));
         }
     }

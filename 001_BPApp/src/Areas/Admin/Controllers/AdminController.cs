@@ -8,7 +8,7 @@ namespace BPApp.Areas.Admin.Controllers
 {
     [Area("Admin")]
     [Route("Admin/[controller]")]
-    [Authorize]
+    [Authorize(Policy = "Admin")]
     public class AdminController : Controller
     {
         private readonly IAdminService _adminService;
@@ -30,12 +30,16 @@ namespace BPApp.Areas.Admin.Controllers
         }
 
         [Route("ChangeUserState")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public void ChangeUserState(string employeeID)
         {
             _adminService.ChangeUserState(employeeID);
         }
 
         [Route("DeleteEmployee")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public void DeleteEmployee(string employeeID)
         {
             _adminService.DeleteEmployee(employeeID);

@@ -6,7 +6,7 @@ using Microsoft.AspNetCore.Mvc;
 
 namespace BPApp.Areas.Admin.Controllers
 {
-    [Authorize]
+    [Authorize(Policy = "Admin")]
     [Area("Admin")]
     [Route("Admin/[controller]")]
     public class ContractController : Controller

@@ -1,5 +1,7 @@
 using BPApp.Areas.Employee.Service;
 using BPApp.Areas.Employee.ViewModels;
+using System.Linq;
+using System.Security.Claims;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 
@@ -20,6 +22,7 @@ namespace BPApp.Areas.Employee.Controllers
         [Route("TaskDetail")]
         public IActionResult TaskDetail(int employeeTaskID, int contractID, string employeeID)
         {
+            employeeID = User.FindFirstValue(ClaimTypes.NameIdentifier);
             var spendTime = _employeeService.GetTaskTimeHistory(contractID, employeeID);            
 
             var model = new DetailViewModel
@@ -34,6 +37,7 @@ namespace BPApp.Areas.Employee.Controllers
         [HttpPost]
         public IActionResult AddTime(DetailViewModel data)
         {
+            data.Task.EmployeeID = User.FindFirstValue(ClaimTypes.NameIdentifier);
             if (ModelState.IsValid)
             {
                 _employeeService.AddSpendTime(data.Task);                
@@ -42,10 +46,14 @@ namespace BPApp.Areas.Employee.Controllers
             return View("TaskDetail", data);
         }
 
-        [HttpGet]
+        [HttpPost("DeleteTimeFromTask")]
+        [ValidateAntiForgeryToken]
         public void DeleteTimeFromTask(int employeeTaskID)
         {
-            _employeeService.DeleteTimeFromTask(employeeTaskID);
+            if (_employeeService.GetEmployeeTasks(User.FindFirstValue(ClaimTypes.NameIdentifier)).Any(x => x.EmployeeTaskID == employeeTaskID))
+            {
+                _employeeService.DeleteTimeFromTask(employeeTaskID);
+            }
         }
     }
 
