@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using BPAppMobileApp;
+using BPAppMobileApp.API;
 using BPAppMobileApp.Common;
 using BPAppMobileApp.Views;
 using Xamarin.Forms;
@@ -46,13 +48,17 @@ namespace BPAppTest
         private static ListView ContractList(App app) => (ListView)((MainPage)((NavigationPage)app.MainPage).CurrentPage).Content;
 
         [Fact]
-        public void Login_OpensTheContracts_AndWrongCredentialsShowTheAlert()
+        public void Login_OpensTheContracts_AndWrongCredentialsOrNoServerShowTheAlert()
         {
             Assert.IsType<MainPage>(((NavigationPage)LoggedIn(Password).MainPage).CurrentPage);
 
             var refused = LoggedIn("Spatne123!");
             Assert.IsType<LoginPage>(refused.MainPage);
             Assert.Equal(new[] { "Přihlášení neúspěšné" }, _alerts);
+
+            Constants.AuthURI = $"http://127.0.0.1:{Servers.FreePort()}/connect/token";
+            Assert.IsType<LoginPage>(LoggedIn(Password).MainPage);
+            Assert.Equal(2, _alerts.Count);
         }
 
         [Fact]
@@ -63,6 +69,9 @@ namespace BPAppTest
 
             var shown = ContractList(LoggedIn(Password)).TemplatedItems.Cast<TextCell>().Select(cell => cell.Text);
             Assert.Contains(name, shown);
+
+            ((App)Application.Current).accesToken = "neplatny";
+            Assert.Throws<HttpRequestException>(() => new ServiceDataProvider().GetContracts());
         }
 
         [Fact]
