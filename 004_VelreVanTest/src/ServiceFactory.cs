@@ -59,7 +59,7 @@ namespace VelreVanTest
             })).Result);
         }
 
-        private HttpClient Bearer(HttpResponseMessage tokenResponse)
+        public HttpClient Bearer(HttpResponseMessage tokenResponse)
         {
             var token = tokenResponse.Content.ReadFromJsonAsync<JsonElement>().Result;
             var client = CreateClient();

@@ -108,7 +108,7 @@ namespace VelreVanTest
             Assert.False(EmployeeByEmail(ordinary, employee.Email).IsAdmin);
 
             _service.WebApp().PutAsJsonAsync("api/Employee", employee).Result.EnsureSuccessStatusCode();
-            var client = _service.SignedIn(employee.Email);
+            var client = _service.Bearer(_service.RequestToken(employee.Email, Password));
             employee.ProfessionID = 1;
             employee.Wage = 350;
             client.PutAsJsonAsync("api/Employee", employee).Result.EnsureSuccessStatusCode();
